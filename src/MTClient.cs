@@ -23,12 +23,12 @@ namespace WeldaTo
             if (sourcelang != "" && targetlang != "")
             {
                 // Create a request using a URL that can receive a post. 
-                string url = "https://api.mt-service.example/mt/" + organization + "/translate";
+                string url = ServiceUrl + "/mt/" + organization + "/translate";
 
                 if(engine == "kantanmt")
                 {
                     // kantanmt is sent to a different endpoint of the same service.
-                    url = "https://api.mt-service.example/mt/" + organization + "/get_can_translate";
+                    url = ServiceUrl + "/mt/" + organization + "/get_can_translate";
                 }
 
                 MT_Data postData = new MT_Data();
