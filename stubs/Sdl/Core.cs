@@ -62,7 +62,6 @@ namespace Sdl.LanguagePlatform.Core
         {
             Segment copy = new Segment(Culture);
             copy.Elements = Elements.Select(element => element.Duplicate()).ToList();
-            copy.Tokens = Tokens == null ? null : new List<Token>(Tokens);
             return copy;
         }
 
