@@ -63,12 +63,15 @@ namespace WeldaTo
                 }
 
                 // Get the response.
-
-                HttpWebResponse httpWebResponse = (HttpWebResponse)request.GetResponse();
-
-                // Get the stream containing content returned by the server.
-                var streamReader = new StreamReader(httpWebResponse.GetResponseStream(), System.Text.Encoding.UTF8);
-                string returnString = streamReader.ReadToEnd();
+                string returnString;
+                using (HttpWebResponse httpWebResponse = (HttpWebResponse)request.GetResponse())
+                {
+                    // Get the stream containing content returned by the server.
+                    using (var streamReader = new StreamReader(httpWebResponse.GetResponseStream(), System.Text.Encoding.UTF8))
+                    {
+                        returnString = streamReader.ReadToEnd();
+                    }
+                }
 
                 MT_Return decode = js.Deserialize<MT_Return>(returnString);
                 
