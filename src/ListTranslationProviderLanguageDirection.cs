@@ -19,8 +19,8 @@ namespace WeldaTo
         //Data passing object
         List<List<string>> listTrans;
 
-        //HttpCilent
-        MTClient dc = new MTClient();
+        //MT service client
+        MTClient _mtClient = new MTClient();
 
 
         #region Private Fields
@@ -106,10 +106,10 @@ namespace WeldaTo
                 // Engine names are compared exactly and are case-sensitive. These three engines
                 // receive the query with its tags; kantanmt receives plain text.
                 if (_options.Engine == "rockmt" || _options.Engine == "mstranslator" || _options.Engine == "deeplmt")
-                { listTrans = dc.get_TUlist(_options.Organization, _options.Engine, MTquery, _options.Sourcelangcode, _options.Targetlangcode); }
+                { listTrans = _mtClient.get_TUlist(_options.Organization, _options.Engine, MTquery, _options.Sourcelangcode, _options.Targetlangcode); }
                 else if (_options.Engine == "kantanmt")
                 {
-                    listTrans = dc.get_TUlist(_options.Organization, _options.Engine, Common.StripTags(MTquery), _options.Sourcelangcode, _options.Targetlangcode);
+                    listTrans = _mtClient.get_TUlist(_options.Organization, _options.Engine, Common.StripTags(MTquery), _options.Sourcelangcode, _options.Targetlangcode);
                 }
 
                 // get_TUlist returns exactly one entry per call, even when the service returned no
