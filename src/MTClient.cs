@@ -33,8 +33,7 @@ namespace WeldaTo
 
                 MT_Data postData = new MT_Data();
                 // Each request carries a single segment.
-                var q = new string[1] { source };
-                postData.Segments = q;
+                postData.Segments = new string[1] { source };
                 postData.source = sourcelang;
                 postData.target = targetlang;
                 postData.organization = organization;
