@@ -389,10 +389,7 @@ namespace WeldaTo
             int tokenPosition = 0;
             foreach (SegmentElement segmentElement in segment.Elements)
             {
-                if (segmentElement == null)
-                {
-                }
-                else
+                if (segmentElement != null)
                 {
                     Text text = segmentElement as Text;
                     if ((text != null) && !String.IsNullOrEmpty(text.Value))
