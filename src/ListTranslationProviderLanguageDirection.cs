@@ -317,23 +317,23 @@ namespace WeldaTo
                 throw new ArgumentException("Mask does not match segments or is null");
             }
 
-            SearchResults[] units = new SearchResults[segments.Length];
+            SearchResults[] results = new SearchResults[segments.Length];
 
             for (int i = 0; i < segments.Length; i++)
             {
                 if (mask[i])
                 {
-                    units[i] = SearchSegment(settings, segments[i]);
+                    results[i] = SearchSegment(settings, segments[i]);
                 }
                 else
                 {
                     // Masked-out positions stay null, so results keep the same index as their
                     // input segments.
-                    units[i] = null;
+                    results[i] = null;
                 }
             }
 
-            return units;
+            return results;
         }
         public SearchResults SearchText(SearchSettings settings, string searchString)
         {
