@@ -609,6 +609,6 @@ namespace WeldaTo
             return importResults.ToArray();
         }
 
-        #endregion MT Part
+        #endregion Add or Update TU (unused)
     }
 }
